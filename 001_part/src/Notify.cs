@@ -12,12 +12,22 @@ public class Notify : MonoBehaviour
 
 	void OnApplicationPause (bool pauseState)
 	{
+		if (!pauseState)
+		{
+			Clear();
+		}
 	}
 	public void ScheduleIt( string message, int afterHowManySeconds )
 	{
+		LocalNotification notification = new LocalNotification();
+		notification.fireDate = System.DateTime.Now.AddSeconds(afterHowManySeconds);
+		notification.alertBody = message;
+		NotificationServices.ScheduleLocalNotification(notification);
 	}
 
 	void Clear()
 	{
+		NotificationServices.CancelAllLocalNotifications();
+		NotificationServices.ClearLocalNotifications();
 	}
 }
