@@ -19,7 +19,8 @@ static class G
 		UICamera.selectedObject = null;
 		eInput.controlType = "touch";
 		eInput.rightPadDown = false;
-		SaveFile = file ?? Path.GetTempFileName();
+		SaveFile = file ?? Path.Combine(Path.GetTempPath(), "game-tests-save.txt");
+		if (file == null) File.Delete(SaveFile);
 		Host.Reset(SaveFile);
 		AppStore.available = true;
 		AppStore.prices["token1"] = "$0.99";
