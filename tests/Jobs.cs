@@ -145,6 +145,7 @@ public class Jobs
 	public void Losing_LoserThenRetryThenBackToTheMap()
 	{
 		G.Start(save: G.Save("unlockedLevel 3", 1));
+		G.GC.levels[2].obstacles = "TreeSmash:10:0";
 		G.ToMap();
 		G.Play(3);
 		Assert.True(G.Until(() => G.Menu == "Continue", 30));
@@ -169,6 +170,7 @@ public class Jobs
 	public void Crash_ContinueWithTokensAfterAnUnpaidShopAndAVideo()
 	{
 		G.Start(save: G.Save("unlockedLevel 3", 1));
+		G.GC.levels[2].obstacles = "TreeSmash:10:0";
 		G.ToMap();
 		G.Play(3);
 		Assert.True(G.Until(() => G.Menu == "Continue", 30));

@@ -1,6 +1,7 @@
 // The rules the jobs rest on, grouped by the class that keeps them.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,24 @@ public class ObstacleSpawnerRules
 		G.Run("wait 6");
 		Assert.Equal(9, spawner.obstacles.Count);
 		Assert.Equal(5, spawner.pool.Count);
+	}
+
+	[Fact]
+	public void ShowFromPool_FindsTheOneFreeInstanceOfAName()
+	{
+		G.Start();
+		G.GC.levels[0].obstacles = "RockSmash:8:0,PenguinIceSmash:1:0";
+		G.ToMap();
+		G.Play(1);
+		ObstacleSpawner spawner = UnityEngine.Object.FindObjectOfType<ObstacleSpawner>();
+		GameObject penguin = spawner.pool.Single(p => p.name == "PenguinIceSmash");
+		MethodInfo show = typeof(ObstacleSpawner).GetMethod("ShowFromPool", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string), typeof(float) }, null);
+		for (int i = 0; i < 20; i++)
+		{
+			show.Invoke(spawner, new object[] { "PenguinIceSmash", 0f });
+			Assert.True(penguin.activeSelf);
+			penguin.SendMessage("Hide");
+		}
 	}
 
 	[Fact]

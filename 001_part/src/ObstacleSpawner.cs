@@ -400,7 +400,7 @@ public class ObstacleSpawner : MonoBehaviour
 		int i = Random.Range (0, pool.Count);	
 		for (int x=0; x<pool.Count; x++)
 		{
-			i += x;
+			i++;
 			if (i >= pool.Count) { i =0; }
 			if (pool[i].activeSelf == false)
 			{
@@ -450,7 +450,7 @@ public class ObstacleSpawner : MonoBehaviour
 		int i = Random.Range (0, pool.Count);	
 		for (int x=0; x<pool.Count; x++)
 		{
-			i += x;
+			i++;
 			if (i >= pool.Count) { i =0; }
 			if (pool[i].activeSelf == false && pool[i].transform.name==prefabName)
 			{
