@@ -4,8 +4,6 @@ using UnityEngine;
 [global::System.Serializable]
 public partial class ButtonOLD : MonoBehaviour
 {
-    public string goURL;
-
     public ButtonOLD()
     {
         goURL = "http://games.example/";
