@@ -141,14 +141,20 @@ public class Jobs
 		Assert.Equal("2", NodeText(2, "Number"));
 	}
 
-	[Fact]
-	public void Losing_LoserThenRetryThenBackToTheMap()
+	/// Level 3 with only trees ahead, played until one ends the run.
+	static void CrashIntoATree()
 	{
 		G.Start(save: G.Save("unlockedLevel 3", 1));
 		G.GC.levels[2].obstacles = "TreeSmash:10:0";
 		G.ToMap();
 		G.Play(3);
 		Assert.True(G.Until(() => G.Menu == "Continue", 30));
+	}
+
+	[Fact]
+	public void Losing_LoserThenRetryThenBackToTheMap()
+	{
+		CrashIntoATree();
 		Assert.Contains("sound: crash", G.Printed);
 		G.Click("CancelToLoser");
 		Assert.Equal("Loser", G.Menu);
@@ -169,11 +175,7 @@ public class Jobs
 	[Fact]
 	public void Crash_ContinueWithTokensAfterAnUnpaidShopAndAVideo()
 	{
-		G.Start(save: G.Save("unlockedLevel 3", 1));
-		G.GC.levels[2].obstacles = "TreeSmash:10:0";
-		G.ToMap();
-		G.Play(3);
-		Assert.True(G.Until(() => G.Menu == "Continue", 30));
+		CrashIntoATree();
 		Assert.Equal(new[] { "0", "Play On :T:x1" }, new[] { G.Text("tokens"), G.Text("tokensToContinue") });
 		G.Click("SpendTokens");
 		Assert.Equal("MoreTokens", G.Menu);
