@@ -220,13 +220,14 @@ public class Jobs
 	}
 
 	[Fact]
-	public void Pause_FreezesTheRunThenResumesOrQuitsAsALoss()
+	public void Pause_LeavingOrTheButtonFreezesTheRunThenResumesOrQuitsAsALoss()
 	{
 		G.Start(save: G.Save());
 		G.ToMap();
 		G.Play(1);
-		G.Click("Pause");
+		G.Run("leave", "wait 1", "return", "wait 1.5");
 		Assert.Equal(new[] { "pause", "Pause" }, new[] { G.GC.state, G.Menu });
+		Assert.DoesNotContain("NO MENU", G.Printed);
 		Assert.NotNull(G.Obj("Paused"));
 		float clock = G.GC.clock;
 		G.Run("wait 1");
@@ -237,6 +238,7 @@ public class Jobs
 		Assert.True(G.GC.clock < clock - 0.5f);
 		G.Click("Pause", "PauseQuit");
 		Assert.Equal("Loser", G.Menu);
+		Assert.Null(G.Obj("Paused"));
 		Assert.Equal("4", G.Text("lives"));
 		Assert.Equal(1, Time.timeScale);
 	}

@@ -438,7 +438,7 @@ public class GameControlRules
 	}
 
 	[Fact]
-	public void ShopBuy_UnpaidGivesNothing_PaidOrCheatsAward()
+	public void ShopBuy_UnpaidGivesNothing_PaidAwards_CheatsAreFreeOnlyWithoutAStore()
 	{
 		G.Start(save: G.Save("lives", 2));
 		G.ToMap();
@@ -453,6 +453,11 @@ public class GameControlRules
 		Assert.Equal(new[] { "AwardTokens", "2" }, new[] { G.Menu, G.Text("tokens") });
 		AppStore.AnswerPaidForTests(false);
 		gc.CheatsActivate(true);
+		gc.ShopBuy("sun1");
+		G.Run("wait 1.1");
+		Assert.Contains("store: purchase sun1 not paid", G.Printed);
+		Assert.Equal("2", G.Text("lives"));
+		gc.shop = false;
 		G.Out.GetStringBuilder().Clear();
 		gc.ShopBuy("sun1");
 		G.Run("wait 1.1");

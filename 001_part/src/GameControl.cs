@@ -149,6 +149,15 @@ public class GameControl : MonoBehaviour
 		}
 	}
 	
+	// Leaving the app in the middle of a run pauses it, as the Pause button does.
+	void OnApplicationPause(bool leaving)
+	{
+		if(leaving && state == "playing")
+		{
+			PauseToggle();
+		}
+	}
+	
 	void OnLevelWasLoaded(int sceneIndex)
 	{
 		// Scenes in build order: 0 Intro, 1 Map, 2 Game.
@@ -608,6 +617,11 @@ public class GameControl : MonoBehaviour
 	public void PauseQuit()
 	{
 		Time.timeScale = 1;
+		HUD hud = FindObjectOfType(typeof(HUD)) as HUD;
+		if(hud)
+		{
+			hud.ShowPause(false);
+		}
 		LoseGame();
 	}
 	
@@ -730,7 +744,8 @@ public class GameControl : MonoBehaviour
 	
 	public void ShopBuy(string item)
 	{
-		if(cheatsOn)
+		// Free only where there is no store to ask.
+		if(cheatsOn && !shop)
 		{
 			Award(item, true);
 			return;
