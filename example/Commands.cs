@@ -8,7 +8,7 @@ public static class Commands
 {
 	public const string Help =
 		"commands: wait S | click NAME | tap NAME | tap X Y | drag X1 Y1 X2 Y2 | key NAME | hold NAME | release NAME |" +
-		" axis NAME VALUE | tilt X | head X Y | head off | leave | return | send NAME MESSAGE | show | help";
+		" axis NAME VALUE | tilt X | head X Y | head off | leave | return | send NAME MESSAGE | show | where NAME | help";
 
 	public static void Execute(string line)
 	{
@@ -34,6 +34,8 @@ public static class Commands
 				case "axis": Host.SetAxis(string.Join(" ", w.Skip(1).Take(w.Length - 2)), Num(w[w.Length - 1])); break;
 				case "tilt": Host.SetAcceleration(new Vector3(Num(w[1]), 0, -1)); break;
 				case "head":
+					GameControl gc = UnityEngine.Object.FindObjectOfType<GameControl>();
+					if (gc == null || !gc.device2) { Console.WriteLine("no head tracker on this device (try --device2)"); break; }
 					HeadTrackingReceiver.lastEvent = new HeadTrackingEvent
 					{ x = w[1] == "off" ? 0 : Num(w[1]), y = w[1] == "off" ? 0 : Num(w[2]), isTracking = w[1] != "off" };
 					break;
@@ -45,6 +47,7 @@ public static class Commands
 					if (target != null) target.SendMessage(w[w.Length - 1], SendMessageOptions.DontRequireReceiver);
 					break;
 				case "show": Show(); break;
+				case "where": Where(rest); break;
 				case "help": Console.WriteLine(Help); break;
 				default: Console.WriteLine("unknown command: " + w[0] + " (try help)"); break;
 			}
@@ -126,19 +129,28 @@ public static class Commands
 		Tap(new Vector3(p.x, p.y, 0));
 	}
 
-	static Touch Finger(Vector3 p, TouchPhase phase, Vector3 delta = default(Vector3))
+	static Touch Finger(Vector3 p, TouchPhase phase, Vector3 delta = default(Vector3), int taps = 1)
 	{
-		return new Touch { position = p, deltaPosition = delta, phase = phase, fingerId = 0, tapCount = 1 };
+		return new Touch { position = p, deltaPosition = delta, phase = phase, fingerId = 0, tapCount = taps };
 	}
 
-	/// A finger (and mouse button 0) down for a frame, then up for a frame.
+	static float lastTapTime = -1;
+	static Vector3 lastTapPoint;
+	static int tapCount;
+
+	/// A finger (and mouse button 0) down for a frame, then up for a frame. A tap within half a second
+	/// and 30 pixels of the last one counts on from it, as a device reports a double tap.
 	static void Tap(Vector3 p)
 	{
+		float since = Time.realtimeSinceStartup - lastTapTime;
+		tapCount = since >= 0 && since < 0.5f && Vector3.Distance(p, lastTapPoint) < 30 ? tapCount + 1 : 1;
+		lastTapTime = Time.realtimeSinceStartup;
+		lastTapPoint = p;
 		Host.SetMouse(p, true);
-		Host.SetTouches(Finger(p, TouchPhase.Began));
+		Host.SetTouches(Finger(p, TouchPhase.Began, default(Vector3), tapCount));
 		Host.Step();
 		Host.SetMouse(p, false);
-		Host.SetTouches(Finger(p, TouchPhase.Ended));
+		Host.SetTouches(Finger(p, TouchPhase.Ended, default(Vector3), tapCount));
 		Host.Step();
 		Host.SetTouches();
 	}
@@ -165,7 +177,8 @@ public static class Commands
 		Host.SetTouches();
 	}
 
-	/// Scene, game state, level, score, clock, lives, tokens and menu, then every active label.
+	/// Scene, game state, level, score, clock, lives, tokens and menu, then every active label and
+	/// every active sprite that the game has set.
 	static void Show()
 	{
 		GameControl gc = UnityEngine.Object.FindObjectOfType<GameControl>();
@@ -174,12 +187,25 @@ public static class Commands
 			string.Format(CultureInfo.InvariantCulture, "scene: {0} | state: {1} | level: {2} | score: {3} | clock: {4:0.0} | lives: {5} | tokens: {6}",
 				Application.loadedLevelName, gc.state, gc.levelName, gc.score, gc.clock, gc.lives, gc.tokens);
 		Console.WriteLine(state + " | menu: " + (menus == null ? "-" : menus.menuName));
-		UILabel[] labels = UnityEngine.Object.FindObjectsOfType(typeof(UILabel)) as UILabel[];
-		foreach (UILabel label in labels)
+		UIWidget[] widgets = UnityEngine.Object.FindObjectsOfType(typeof(UIWidget)) as UIWidget[];
+		foreach (UIWidget widget in widgets)
 		{
-			if (!label.gameObject.activeInHierarchy) continue;
-			Transform parent = label.transform.parent;
-			Console.WriteLine("  " + (parent == null ? "" : parent.name + "/") + label.name + ": " + label.text);
+			if (!widget.gameObject.activeInHierarchy) continue;
+			UISprite sprite = widget as UISprite;
+			string shown = sprite == null ? ((UILabel)widget).text : sprite.spriteName;
+			// Button backgrounds, and sprites still showing the placeholder named after their object, are left out.
+			if (sprite != null && (widget.GetComponent<eUIButton>() != null || shown == widget.name)) continue;
+			Transform parent = widget.transform.parent;
+			Console.WriteLine("  " + (parent == null ? "" : parent.name + "/") + widget.name + ": " + shown);
 		}
+	}
+
+	/// The active object's world position.
+	static void Where(string name)
+	{
+		GameObject go = Find(name);
+		if (go == null) return;
+		Vector3 p = go.transform.position;
+		Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: ({1:0.0}, {2:0.0}, {3:0.0})", name, p.x, p.y, p.z));
 	}
 }

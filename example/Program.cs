@@ -1,5 +1,5 @@
 // Starts the game headless: builds the scenes, then reads commands from standard input, one a line,
-// until the input ends or the game quits. Options: --gamepad, --device2, --old, --save PATH.
+// until the input ends or the game quits. Options: --gamepad, --device2, --old, --low, --save PATH.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,6 +12,7 @@ public static class Program
 		bool gamepad = options.Remove("--gamepad");
 		bool device2 = options.Remove("--device2");
 		bool old = options.Remove("--old");
+		bool low = options.Remove("--low");
 		string save = "save.txt";
 		int at = options.IndexOf("--save");
 		if (at >= 0 && at + 1 < options.Count)
@@ -21,7 +22,7 @@ public static class Program
 		}
 		if (options.Count > 0)
 		{
-			Console.WriteLine("usage: dotnet run --project example [--gamepad] [--device2] [--old] [--save PATH] < commands");
+			Console.WriteLine("usage: dotnet run --project example [--gamepad] [--device2] [--old] [--low] [--save PATH] < commands");
 			Console.WriteLine(Commands.Help);
 			return 2;
 		}
@@ -36,7 +37,7 @@ public static class Program
 		if (gamepad) Host.SetJoystickNames("Gamepad");
 		if (device2) HeadTrackingReceiver.lastEvent = new HeadTrackingEvent { isTracking = true };
 
-		Scenes.Register(gamepad, device2, old);
+		Scenes.Register(gamepad, device2, old, low);
 		Host.Start();
 
 		bool echo = Console.IsInputRedirected;

@@ -6,13 +6,14 @@ using UnityEngine;
 public static class Scenes
 {
 	public const string GameName = "Game";
-	static bool gamepad, device2, old;
+	static bool gamepad, device2, old, low;
 	static GameObject effect, snowball;
 
 	/// Registers "Intro" (0), "Map" (1) and "Game" (2). The prefabs and sounds are registered as
 	/// resources while the Intro scene is first built.
-	public static void Register(bool gamepad, bool device2, bool old)
+	public static void Register(bool gamepad, bool device2, bool old, bool low = false)
 	{
+		Scenes.low = low;
 		Scenes.gamepad = gamepad;
 		Scenes.device2 = device2;
 		Scenes.old = old;
@@ -111,8 +112,8 @@ public static class Scenes
 		new[] { "GroundSnowDoubleLow", "snow", "50" },
 		new[] { "RockSmash", "rock", "50" },
 		new[] { "TokenSmash", "token", "10" },
-		new[] { "TreeSmash", "tree", "0", "end" },
-		new[] { "OldTree", "tree", "0", "end" },
+		new[] { "TreeSmash", "tree", "100", "end" },
+		new[] { "OldTree", "tree", "100", "end" },
 		new[] { "OldRock", "rock", "50" },
 		new[] { "OldLog", "log", "50" },
 	};
@@ -167,6 +168,7 @@ public static class Scenes
 		gc.cameraTiltSpeed = 1;
 		gc.social = "none";
 		gc.device2 = device2;
+		gc.lowQuality = low;
 		gc.levels = new[]
 		{
 			MakeLevel(gcObject, 1, "First Run", "Smash 3 penguins", "Steer into the penguins", "penguin", 3, 20, "easy",
@@ -269,7 +271,9 @@ public static class Scenes
 		Menu(root, "Quit", new[] { "Cancel", "Quit" });
 		Menu(root, "Cheats", new[] { "CheatSun", "CheatToken", "CheatUnlock", "CheatClear", "CheatToggle", "CheatCancel" }, "cheats", "lives", "tokens");
 		Menu(root, "Promo", new[] { "PromoYes", "Cancel" }, "promodesc");
-		Menu(root, "Tutorial", new[] { "TuteTilt", "TuteSwipe", "TuteHead" }, "turnleft", "turnright", "jump");
+		// Head controls are offered only where there is a head tracker.
+		Menu(root, "Tutorial", device2 ? new[] { "TuteTilt", "TuteSwipe", "TuteHead" } : new[] { "TuteTilt", "TuteSwipe" },
+			"turnleft", "turnright", "jump");
 		Transform briefing = Menu(root, "Briefing", new[] { "StartLevel", "CancelToMap" }, "level", "title", "desc", "hint", "neededToWin", "bestScore", "lives");
 		Sprite(briefing, "goalIcon", "goalIcon");
 		Menu(root, "CountDown", new string[0], "title");
@@ -349,6 +353,7 @@ public static class Scenes
 		MapUnlock unlock = Obj("Bridge", map.transform, 15, 0, 10).AddComponent<MapUnlock>();
 		unlock.levelCompleted = "Level 1";
 		unlock.showWhenWon = new[] { Obj("BridgeBuilt", unlock.transform) };
+		unlock.showWhenWon[0].SetActive(false);
 		unlock.hideWhenWon = new[] { Obj("Rocks", unlock.transform) };
 		unlock.unlockedExplosion = effect.transform;
 

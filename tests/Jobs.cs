@@ -76,14 +76,20 @@ public class Jobs
 			new[] { NodeText(1, "Number"), NodeText(1, "Best"), NodeText(2, "Number"), NodeText(2, "Best"), NodeText(3, "Number") });
 		Assert.Equal(new[] { true, false }, new[] { Node(1, "StarGold").gameObject.activeSelf, Node(2, "StarGold").gameObject.activeSelf });
 		Assert.Equal(Color.white, Node(3, "Spot").GetComponent<UISprite>().color);
+		Assert.NotNull(G.Obj("BridgeBuilt"));
 
 		Transform cam = Camera.main.transform;
 		float x = cam.position.x;
 		G.Run("drag 200 600 100 600", "wait 0.1");
 		Assert.True(cam.position.x > x + 2);
+		Transform avatar = G.Obj("MapPlayer").transform;
+		Vector3 start = avatar.position;
+		G.Run("tap 700 300", "wait 0.2");
+		Assert.Equal(start, avatar.position);
+		G.Run("tap 700 300", "wait 1");
+		Assert.True(Vector3.Distance(avatar.position, start) > 5);
 
 		Host.SetJoystickNames("Pad");
-		Transform avatar = G.Obj("MapPlayer").transform;
 		G.Run("wait 0.6", "key LeftArrow", "wait 0.5");
 		Assert.Equal("Level 1", G.GC.mapLevelName);
 		Assert.True(G.Until(() => Vector3.Distance(avatar.position, Node(1, "Spot").position + new Vector3(-6, 1.2f, 5)) < 2.5f, 3));
@@ -214,6 +220,8 @@ public class Jobs
 		G.Run("leave");
 		Assert.Contains("notification in 86400 s: " + G.GC.levels[0].desc, G.Printed);
 		Assert.Matches("notification in (59[0-9][0-9]|6000) s: ", G.Printed);
+		G.Run("return");
+		Assert.EndsWith("notifications cancelled\nnotifications cleared\n", G.Printed.Replace("\r", ""));
 		G.Start(file: G.SaveFile);
 		G.ToMap();
 		Assert.Equal("1", G.Text("lives"));

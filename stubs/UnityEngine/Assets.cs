@@ -244,8 +244,8 @@ namespace UnityEngine
 			int seconds = (int)Math.Round((notification.fireDate - DateTime.Now).TotalSeconds);
 			Console.WriteLine("notification in " + seconds + " s: " + notification.alertBody);
 		}
-		public static void CancelAllLocalNotifications() { }
-		public static void ClearLocalNotifications() { }
+		public static void CancelAllLocalNotifications() { Console.WriteLine("notifications cancelled"); }
+		public static void ClearLocalNotifications() { Console.WriteLine("notifications cleared"); }
 	}
 
 	public static class Social
