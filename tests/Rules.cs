@@ -44,7 +44,7 @@ public class ObstacleSpawnerRules
 	}
 
 	[Fact]
-	public void ShowFromPool_FindsTheOneFreeInstanceOfAName()
+	public void ShowFromPool_FindsTheOneFreeInstance_OfAnyNameOrOfAName()
 	{
 		G.Start();
 		G.GC.levels[0].obstacles = "RockSmash:8:0,PenguinIceSmash:1:0";
@@ -53,9 +53,14 @@ public class ObstacleSpawnerRules
 		ObstacleSpawner spawner = UnityEngine.Object.FindObjectOfType<ObstacleSpawner>();
 		GameObject penguin = spawner.pool.Single(p => p.name == "PenguinIceSmash");
 		MethodInfo show = typeof(ObstacleSpawner).GetMethod("ShowFromPool", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string), typeof(float) }, null);
+		MethodInfo showAny = typeof(ObstacleSpawner).GetMethod("ShowFromPool", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(float) }, null);
+		foreach (GameObject rock in spawner.pool.Where(p => p != penguin)) rock.SetActive(true);
 		for (int i = 0; i < 20; i++)
 		{
 			show.Invoke(spawner, new object[] { "PenguinIceSmash", 0f });
+			Assert.True(penguin.activeSelf);
+			penguin.SendMessage("Hide");
+			showAny.Invoke(spawner, new object[] { 0f });
 			Assert.True(penguin.activeSelf);
 			penguin.SendMessage("Hide");
 		}
@@ -333,6 +338,13 @@ public class HudAndButtonRules
 		G.Obj("Cancel").SendMessage("OnPress", false);
 		G.Run("wait 0.1");
 		Assert.Equal("Options", G.Menu);
+
+		G.Start(gamepad: true);
+		G.GC.lowQuality = true;
+		G.Run("wait 0.5", "key Return", "wait 6.5", "key DownArrow", "wait 0.5");
+		Assert.Equal("Cancel", UICamera.selectedObject.name);
+		G.Run("key Return", "wait 1.1");
+		Assert.Equal("Map", G.Menu);
 	}
 }
 

@@ -52,10 +52,10 @@ public class LivesTimer : MonoBehaviour
 		if(gameControl.lives == gameControl.maxLives)
 		{
 			status = "Full";
+			// Kept at now while full, so the first refill after losing a life takes a whole interval.
+			ResetTimer();
 			return;
 		}
-		// With full lives the timer is not reset, so the first refill after losing a life may come
-		// early.
 		TimeSpan total = new TimeSpan(0, 0, secondsPerLife);
         TimeSpan timer = DateTime.Now - startTime;
                  

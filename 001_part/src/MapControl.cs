@@ -143,12 +143,17 @@ public class MapControl : MonoBehaviour
             }
             lastDistance = dis;
             // -1 matches no fingerId and not the mouse's 0, so a drag in progress can neither
-            // continue nor end.
+            // continue nor end; once the pinch is over, the view is free again.
             touchID = -1;
         }
         else if (activeButton == null)
         {
             lastDistance = 0;
+            // A drag that a pinch took over no longer holds the view, so buttons work again.
+            if (touchID == -1)
+            {
+                movingView = false;
+            }
 
             int tid = 0;
             if (Input.touchCount == 1)
@@ -158,7 +163,8 @@ public class MapControl : MonoBehaviour
                 tid = Input.GetTouch(0).fingerId;
             }
 
-            if (Input.GetMouseButtonDown(0))
+            // A press that slides off a button starts the drag where it leaves the button.
+            if (Input.GetMouseButtonDown(0) || (Input.GetMouseButton(0) && !movingView))
             {
                 touchID = tid;
                 StartDrag();

@@ -125,6 +125,7 @@ public class ObstacleSpawner : MonoBehaviour
 		else
 		{
 			print ("HEY!! The obstacle prefab '"+myPrefabName+"' is missing!");
+			return;
 		}
 
 		// In the tutorial only zero-delay obstacles are pooled. Delayed ones are still recorded
@@ -167,6 +168,8 @@ public class ObstacleSpawner : MonoBehaviour
 
 	public void RestartGame()
 	{
+		// Delays still pending from the last run would pool their obstacles a second time.
+		StopAllCoroutines();
 		for (int i=0; i<pool.Count; i++)
 		{
 			// Placed obstacles are hidden before the pool is rebuilt with the original delays.

@@ -23,6 +23,7 @@ public class TrailTimeBased : MonoBehaviour {
 		gameControl = FindObjectOfType(typeof(GameControl)) as GameControl;
 		if( !gameControl ) {
 			Destroy(gameObject);
+			return;
 		}
 		
 		playerControl = FindObjectOfType(typeof(PlayerControl)) as PlayerControl;

@@ -132,7 +132,13 @@ public class eUIButton : MonoBehaviour {
 	}
 	
 	void Update() {
-		if( state == -1 || gameControl.lowQuality ) return;
+		if( state == -1 ) return;
+		
+		// Only the selected button reads the stick and pad; low quality skips only the spring.
+		if( UICamera.selectedObject == gameObject ) {
+			CheckButtonChange();
+		}
+		if( gameControl.lowQuality ) return;
 		
 		float spring = 0.25f;
 		float damping = 0.8f;
@@ -152,11 +158,6 @@ public class eUIButton : MonoBehaviour {
 			myDelta = 0;
 		}
 		transform.localScale = new Vector3(currentScale+myDelta,currentScale-myDelta,currentScale);
-		
-		// Only the selected button reads the stick and pad.
-		if( UICamera.selectedObject == gameObject ) {
-			CheckButtonChange();
-		}
 	}
 	
 	void CheckButtonChange() {

@@ -192,5 +192,6 @@ namespace UnityEngine
 			if (routine == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			return World.StartCoroutine(this, routine, methodName);
 		}
+		public void StopAllCoroutines() { World.StopCoroutines(this, null); }
 	}
 }
