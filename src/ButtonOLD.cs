@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-[global::System.Serializable]
+[Serializable]
 public partial class ButtonOLD : MonoBehaviour
 {
     public ButtonOLD()
@@ -23,7 +23,6 @@ public partial class ButtonOLD : MonoBehaviour
         bool isHit = false;
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hitInfo;
-        hitInfo = default(global::UnityEngine.RaycastHit);
         // Only the nearest collider hit counts, so anything in front of this object blocks the
         // click; the object needs a collider of its own, since a child's hit returns the child's
         // transform.

@@ -29,7 +29,7 @@ public class IntroControl : MonoBehaviour
 	
 	void Update()
 	{
-		transform.position += new Vector3(Mathf.Sin(Time.realtimeSinceStartup - startTime)*0.1f, Mathf.Cos((Time.realtimeSinceStartup - startTime)*1.0f)*0.1f, 0);
+		transform.position += new Vector3(Mathf.Sin(Time.realtimeSinceStartup - startTime)*0.1f, Mathf.Cos(Time.realtimeSinceStartup - startTime)*0.1f, 0);
 		transform.position += speed*Time.deltaTime;
 		transform.Rotate(new Vector3(Mathf.Sin(Time.realtimeSinceStartup - startTime)*0.2f, 0, 0));
 		if(speed != Vector3.zero)

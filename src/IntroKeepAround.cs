@@ -20,7 +20,7 @@ public class IntroKeepAround : MonoBehaviour
 			gameObject.AddComponent("Rigidbody");
 			gameObject.AddComponent("ConstantForce");
 			gameObject.AddComponent("IntroDestroy");
-			gameObject.rigidbody.velocity = initialVelocity + new Vector3(0, 0+Random.Range(0.0f, 2.0f), Random.Range(-10.0f, 0.0f));
+			gameObject.rigidbody.velocity = initialVelocity + new Vector3(0, Random.Range(0.0f, 2.0f), Random.Range(-10.0f, 0.0f));
 			transform.localEulerAngles = new Vector3(5, 5, -5);
 			gameObject.rigidbody.angularVelocity = new Vector3(0, 5, 0);
 			gameObject.constantForce.force = Vector3.down*60;

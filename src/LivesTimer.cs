@@ -21,8 +21,7 @@ public class LivesTimer : MonoBehaviour
         TimeSpan timer = DateTime.Now - startTime;
 		// Whole seconds only; goes negative once the interval has passed and before CheckTimer
 		// refills.
-		int secondsRemaining = secondsPerLife*1000 - ((int)timer.TotalSeconds*1000);
-		return secondsRemaining;
+		return secondsPerLife*1000 - ((int)timer.TotalSeconds*1000);
 	}
 	
 	public int getMsecsPerLife()

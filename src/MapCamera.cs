@@ -154,7 +154,7 @@ public class MapCamera : MonoBehaviour
 		{
 			if(HeadTrackingReceiver.lastEvent != null && HeadTrackingReceiver.lastEvent.isTracking)
 			{
-				headtrackLastEvent = new Vector3(HeadTrackingReceiver.lastEvent.x*1.0f, HeadTrackingReceiver.lastEvent.y*1.0f, HeadTrackingReceiver.lastEvent.z*1.0f);
+				headtrackLastEvent = new Vector3(HeadTrackingReceiver.lastEvent.x, HeadTrackingReceiver.lastEvent.y, HeadTrackingReceiver.lastEvent.z);
 				RaycastHit hit;
 				if(Physics.Raycast(actualPosition, actualForward, out hit, 500, layerMaskGround))
 				{
@@ -212,8 +212,7 @@ public class MapCamera : MonoBehaviour
 	
 	void MaxHeight()
 	{
-		Vector3 curPos = actualPosition;
-		transform.Translate(-actualForward*(upperLimit.y - curPos.y)*0.9f);
+		transform.Translate(-actualForward*(upperLimit.y - actualPosition.y)*0.9f);
 	}
 	
 	

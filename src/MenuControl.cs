@@ -18,8 +18,6 @@ public class MenuControl : MonoBehaviour
 
     bool firstTime = true;
 
-    static Dictionary <string , int > cy;
-
 
     void Awake()
     {

@@ -132,7 +132,7 @@ public class ObstacleSpawnerOLD : MonoBehaviour
 			{
 				treePool[i].SetActive(true);
 				treePool[i].SendMessage("StartRemoveTimer", SendMessageOptions.DontRequireReceiver);
-				tempTree = (treePool[i] as GameObject).transform;
+				tempTree = treePool[i].transform;
 				tempTree.parent = null;
 
 				tempTree.up = (new Vector3(0,0.5f,1)).normalized;

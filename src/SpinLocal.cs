@@ -28,7 +28,7 @@ public class SpinLocal : MonoBehaviour {
 		
 		// Orbits the parent's position about world x; speedAdjustment scales the rate while
 		// blocked.
-		transform.RotateAround( transform.parent.transform.position, Vector3.right, -spinSpeed*Time.deltaTime*speedAdjustment );
+		transform.RotateAround( transform.parent.position, Vector3.right, -spinSpeed*Time.deltaTime*speedAdjustment );
 		if( avoidObjects ) {
 			// Eases x toward targetX, closing about twice the gap per second.
 			transform.position += (new Vector3(targetX,transform.position.y,transform.position.z)-transform.position)*Time.deltaTime*2;

@@ -88,7 +88,7 @@ public class TrailTimeBased : MonoBehaviour {
 		Color[] colors = new Color[pointCnt*2];
 		
 		// u runs 0, 1/n, ... (n-1)/n along the trail; with 30 points the last is 29/30.
-		float uvIndex = 1.0f/(float)pointCnt;
+		float uvIndex = 1.0f/pointCnt;
 		for(int i = 0; i < pointCnt; i++ ) {
 			Point p = points[i];
 			
@@ -97,7 +97,7 @@ public class TrailTimeBased : MonoBehaviour {
 			
 			// Narrows as the player turns: turnVelocity 0 gives 1.4, 30 gives 0.9, and 54 or more
 			// hits the 0.5 floor.
-			width = Mathf.Clamp( 1.4f - 1f*Mathf.Abs(playerControl.turnVelocity)/60f, 0.5f, 1.4f);
+			width = Mathf.Clamp( 1.4f - Mathf.Abs(playerControl.turnVelocity)/60f, 0.5f, 1.4f);
 			
 			// build square
 			trailObj.transform.position = p.position;
