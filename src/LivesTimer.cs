@@ -81,9 +81,9 @@ public class LivesTimer : MonoBehaviour
 	void GetTimer()
 	{
 		string s =  PlayerPrefs.GetString("startTime");
-		DateTime tsavedTime;
-		if (DateTime.TryParse (s, out tsavedTime)) {
-			startTime = tsavedTime;
+		DateTime savedTime;
+		if (DateTime.TryParse (s, out savedTime)) {
+			startTime = savedTime;
 		} 
 		else 
 		{

@@ -83,7 +83,7 @@ public class MenuControl : MonoBehaviour
         }
     }
 
-    public void ButtonClicked(GameObject buttonName)
+    public void ButtonClicked(GameObject button)
     {
         if (!gameControl.buttonReady)
         {
@@ -95,7 +95,7 @@ public class MenuControl : MonoBehaviour
 
         // Cases match the clicked button's object name. There is no default, so a renamed button
         // silently does nothing.
-        switch (buttonName.transform.name)
+        switch (button.transform.name)
         {
             case "TuteHead":
                 gameControl.ChangeControls("head");
@@ -134,7 +134,7 @@ public class MenuControl : MonoBehaviour
             case "token1":
             case "token2":
             case "sun1":
-                gameControl.ShopBuy(buttonName.transform.name);
+                gameControl.ShopBuy(button.transform.name);
                 break;
             case "sunsvideo":
                 gameControl.PlayVideo("AwardLives");

@@ -90,8 +90,8 @@ public class TangentSolver : MonoBehaviour {
 		// Integer division drops any trailing indices that do not make a full triangle.
 		var triangleCount      = mesh.triangles.Length / 3;
 		var vertexCount        = mesh.vertices.Length; 
-		var tangentBitangent   = new Vector3[vertexCount];
-		var tangent            = new Vector3[vertexCount];
+		var tangentSums        = new Vector3[vertexCount];
+		var bitangentSums      = new Vector3[vertexCount];
 		var resultTangents     = new Vector4[vertexCount];
 		
 		for(long i = 0; i < triangleCount * 3; i+= 3) {
@@ -114,38 +114,38 @@ public class TangentSolver : MonoBehaviour {
 			float dZ_p        = position1.z - position0.z;
 			float dZ_q        = position2.z - position0.z;
 				
-			float signDeltaU  = uv1.x - uv0.x;
-			float signCheckQ  = uv2.x - uv0.x;
+			float deltaU0     = uv1.x - uv0.x;
+			float deltaU1     = uv2.x - uv0.x;
 			float deltaV0     = uv1.y - uv0.y;
 			float deltaV1     = uv2.y - uv0.y;
 				
-			float recip       = 1.0f / (signDeltaU * deltaV1 - signCheckQ * deltaV0);
+			float recip       = 1.0f / (deltaU0 * deltaV1 - deltaU1 * deltaV0);
 				
 			Vector3 vectorP   = new Vector3((deltaV1 * dX_p - deltaV0 * dX_q) * recip, (deltaV1 * dY_p - deltaV0 * dY_q) * recip, (deltaV1 * dZ_p - deltaV0 * dZ_q) * recip);
-			Vector3 vectorQ   = new Vector3((signDeltaU * dX_q - signCheckQ * dX_p) * recip, (signDeltaU * dY_q - signCheckQ * dY_p) * recip, (signDeltaU * dZ_q - signCheckQ * dZ_p) * recip);
+			Vector3 vectorQ   = new Vector3((deltaU0 * dX_q - deltaU1 * dX_p) * recip, (deltaU0 * dY_q - deltaU1 * dY_p) * recip, (deltaU0 * dZ_q - deltaU1 * dZ_p) * recip);
 				
-			// tangentBitangent holds the u-direction sums and tangent the v-direction sums, the
+			// tangentSums holds the u-direction sums and bitangentSums the v-direction sums, the
 			// same as tan1 and tan2 above.
-			tangentBitangent[index0] += vectorP;
-			tangentBitangent[index1] += vectorP;
-			tangentBitangent[index2] += vectorP;
+			tangentSums[index0] += vectorP;
+			tangentSums[index1] += vectorP;
+			tangentSums[index2] += vectorP;
 				
-			tangent[index0] += vectorQ;
-			tangent[index1] += vectorQ;
-			tangent[index2] += vectorQ;
+			bitangentSums[index0] += vectorQ;
+			bitangentSums[index1] += vectorQ;
+			bitangentSums[index2] += vectorQ;
 		}
 			
 		for(long i=0; i < vertexCount; ++i){
 			var normal        = mesh.normals[i];
-			var currTanBitan  = tangentBitangent[i];
+			var currTangent   = tangentSums[i];
 				
 			// Projects out the normal component and then normalizes, like OrthoNormalize above.
-			var tangentResult = (currTanBitan - normal * Vector3.Dot(normal, currTanBitan)).normalized;
+			var tangentResult = (currTangent - normal * Vector3.Dot(normal, currTangent)).normalized;
 			resultTangents[i] = new Vector4(tangentResult.x, tangentResult.y, tangentResult.z);
 			
 			// The cross product ignores the part along the normal, so the unprojected sum gives
 			// the same sign as the projected tangent.
-			resultTangents[i].w = Vector3.Dot(Vector3.Cross(normal, currTanBitan), tangent[i]) < 0.0f ? -1.0f : 1.0f;
+			resultTangents[i].w = Vector3.Dot(Vector3.Cross(normal, currTangent), bitangentSums[i]) < 0.0f ? -1.0f : 1.0f;
 		}
 		
 		mesh.tangents = resultTangents;

@@ -114,16 +114,16 @@ public class TrailTimeBased : MonoBehaviour {
 			uvs[i*2+1] = new Vector2(uvIndex2,1f);
 			
 			if( i > 0 ) {
-				int uvIndex3 = (i-1)*6;
+				int triangleStart = (i-1)*6;
 				int index = i*2;
 				
-				indices[uvIndex3 + 0] = index-2;
-				indices[uvIndex3 + 1] = index-1;
-				indices[uvIndex3 + 2] = index;
+				indices[triangleStart + 0] = index-2;
+				indices[triangleStart + 1] = index-1;
+				indices[triangleStart + 2] = index;
 				
-				indices[uvIndex3 + 3] = index+1;
-				indices[uvIndex3 + 4] = index;
-				indices[uvIndex3 + 5] = index-1;
+				indices[triangleStart + 3] = index+1;
+				indices[triangleStart + 4] = index;
+				indices[triangleStart + 5] = index-1;
 			}
 		}
 		
