@@ -1,5 +1,5 @@
-// One test per job of DESIGN §6: the scenes of the example, input as a player gives it, the result
-// read where the player sees it.
+// One test per job of the game, as the README lists them: the scenes of the example, input as a
+// player gives it, the result read where the player sees it.
 using System.Linq;
 using UnityEngine;
 using Xunit;
